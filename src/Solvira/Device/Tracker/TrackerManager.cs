@@ -139,7 +139,7 @@ namespace Solvira.Device.Tracker
 
         private static TrackerManager _instance;
 
-        [Tooltip("The tracker prefab which will be instantiated when a new tracker is connected(containing for example the model of the tracker).")]
+        [UnityEngine.Tooltip("The tracker prefab which will be instantiated when a new tracker is connected(containing for example the model of the tracker).")]
         [SerializeField]
         private GameObject _trackerPrefab;
         private static Transform _trackerContainer;
@@ -176,7 +176,7 @@ namespace Solvira.Device.Tracker
 
         private void Start()
         {
-            if (_trackerContainer == null)
+            if (TrackerContainer == null)
             {
                 Debug.LogWarning("Can't find the CameraRig\nTrackers will be created under the scene's root.");
             }

@@ -1,0 +1,9 @@
+/// <summary>
+/// Which hand a result counts.
+/// </summary>
+public enum HitMethod
+{
+    AnyHand,
+    LeftHand,
+    RightHand
+}
