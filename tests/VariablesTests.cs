@@ -26,13 +26,12 @@ public class VariablesTests
     [InlineData(0, 1)]
     public void SimultaneousObjectsRoundHalvesToEvenAndKeepOne(int pots, int objects)
     {
-        int[] potsPerLine = Variables.PotsPerLine;
+        (int[] potsPerLine, int lines) = (Variables.PotsPerLine, Variables.LinesNumber);
         Variables.PotsPerLine = new[] { pots, 9, 9 };
         Variables.LinesNumber = 1;
 
         Assert.Equal(objects, Variables.SimultaneousObjects);
-        Variables.PotsPerLine = potsPerLine;
-        Variables.LinesNumber = 2;
+        (Variables.PotsPerLine, Variables.LinesNumber) = (potsPerLine, lines);
     }
 
     [Fact]

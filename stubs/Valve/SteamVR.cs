@@ -37,7 +37,6 @@ namespace Valve.VR
 
     public enum SteamVR_Input_Sources
     {
-        Any,
         LeftHand,
         RightHand
     }
