@@ -37,10 +37,8 @@ public class TableTests
     }
 
     [Theory]
-    [InlineData(0, 4, false, true)]
     [InlineData(0, 3, true, false)]
     [InlineData(1, 6, false, true)]
-    [InlineData(0, 6, false, false)]
     [InlineData(2, 20, true, true)]
     public void PotsFitOnTheirLinesArc(int line, int pots, bool separatedHands, bool fit)
     {

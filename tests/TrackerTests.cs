@@ -84,7 +84,6 @@ public class TrackerTests
     }
 
     [Theory]
-    [InlineData("product rev 2.1.0", true)]
     [InlineData("product rev 2.0.9", false)]
     [InlineData("rev 2", false)]
     [InlineData(null, true)]

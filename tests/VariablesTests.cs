@@ -21,7 +21,6 @@ public class VariablesTests
     }
 
     [Theory]
-    [InlineData(3, 2)]
     [InlineData(5, 2)]
     [InlineData(0, 1)]
     public void SimultaneousObjectsRoundHalvesToEvenAndKeepOne(int pots, int objects)

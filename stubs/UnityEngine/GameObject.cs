@@ -54,11 +54,6 @@ namespace UnityEngine
             return Components.OfType<T>().FirstOrDefault();
         }
 
-        internal T[] GetComponents<T>()
-        {
-            return Components.OfType<T>().ToArray();
-        }
-
         internal GameObject Clone(string cloneName, Transform parent)
         {
             GameObject copy = new GameObject(cloneName) { activeSelf = false };
@@ -114,7 +109,7 @@ namespace UnityEngine
 
         public T[] GetComponents<T>()
         {
-            return gameObject.GetComponents<T>();
+            return gameObject.Components.OfType<T>().ToArray();
         }
 
         internal Component Copy()
