@@ -65,9 +65,11 @@ public class PatientManager_AutoStart_Exercice : MonoBehaviour
                 if (_elapsedTime >= arg_autostartTimer)
                 {
                     Debug.Log("Autostart triggered !");
-                    // Invoking the button runs its listener, which sets _startTriggered and hides
-                    // the canvas, so this fires once.
-                    startButton.onClick.Invoke();
+                    // Set here too, so this fires once even without a start button; the button's
+                    // listener also hides the canvas.
+                    _startTriggered = true;
+                    if (startButton != null)
+                        startButton.onClick.Invoke();
                 }
 
                 var waitTime = Mathf.Max(arg_autostartTimer - _elapsedTime, 0);

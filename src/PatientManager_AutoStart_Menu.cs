@@ -41,9 +41,8 @@ public class PatientManager_AutoStart_Menu : MonoBehaviour
 
         foreach (Button button in startButtonList)
         {
-            // Only buttons active at Awake get a listener; inactive ones can still be clicked in
-            // Update later but will not stop the loop.
-            if (button != null && button.gameObject.activeInHierarchy)
+            // Inactive buttons get a listener too, so one clicked once it is active stops the loop.
+            if (button != null)
                 button.onClick.AddListener(() => _startTriggered = true);
         }
     }

@@ -24,8 +24,9 @@ public static class Utilities
     /// <returns></returns>
     public static float GetAngleDiffRad(float angle1, float angle2)
     {
-        // No wrap-around is taken: angles 0.1 and 6.2 give about 6.1, not the shorter gap.
-        return Mathf.Abs(GetPositiveAngleRad(angle1) - GetPositiveAngleRad(angle2));
+        // The shorter way round: angles 0.1 and 6.2 give about 0.18, not 6.1.
+        float diff = Mathf.Abs(GetPositiveAngleRad(angle1) - GetPositiveAngleRad(angle2));
+        return diff > Mathf.PI ? 2 * Mathf.PI - diff : diff;
     }
 
     /// <summary>

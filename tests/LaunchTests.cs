@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -49,6 +51,24 @@ public class LaunchTests
     public void OlderMenuClicksStartAfterItsFramesAndKeepsTheCover()
     {
         InOrder(Run("--gpv3 --autostart 2000"), "Skip menu required.", "[GPV3] Menu : AutoStart triggered", "[Scene] Older menu start button clicked", "Older menu cover image: shown");
+    }
+
+    [Fact]
+    public void OlderMenuClicksAListButtonActivatedAfterAwakeOnce()
+    {
+        using Host host = new Host();
+        PatientManager_AutoStart_Menu menu = SceneFile.Add<Image>(host.Root, "Cover").gameObject.AddComponent<PatientManager_AutoStart_Menu>();
+        menu.debug_simulateGPv3Args = true;
+        Button late = SceneFile.Add<Button>(host.Root, "LateStartButton");
+        late.gameObject.SetActive(false);
+        menu.startButtonList.Add(late);
+        int clicks = 0;
+        late.onClick.AddListener(() => clicks++);
+        host.Run();
+
+        late.gameObject.SetActive(true);
+        host.Run(menu.WaitFrameCount + 3);
+        Assert.Equal(1, clicks);
     }
 
     [Fact]

@@ -29,9 +29,8 @@ public class TrackerTests
     /// </summary>
     private static TrackerManager Build(Host host, CVRSystem runtime, out Tracker tracker, bool playArea = true)
     {
-        // A new scene: the container cached by the last one and its managers' listeners are gone.
+        // A new scene: the container cached by the last one is gone.
         typeof(TrackerManager).GetField("_trackerContainer", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        SteamVR_Events.DeviceConnected = new SteamVR_Events.Event<int, bool>();
         OpenVR.System = runtime;
 
         GameObject prefabs = new GameObject("Prefabs");
@@ -81,6 +80,42 @@ public class TrackerTests
         Assert.True(tracker.gameObject.activeInHierarchy);
         Assert.Equal(new[] { "new invertedTrackerTransform", "disconnected invertedTrackerTransform", "reconnected invertedTrackerTransform" }, events);
         Assert.DoesNotContain("CameraRig", host.Log);
+    }
+
+    [Fact]
+    public void AnotherTrackerAtAFreedIndexIsRegisteredAndTheFirstStillReconnects()
+    {
+        using Host host = new Host();
+        CVRSystem runtime = new CVRSystem();
+        runtime.AddDevice(3, ETrackedDeviceClass.GenericTracker, false, Properties("LHR-A", "generic_tracker", "rev 1.0.0"));
+        TrackerManager manager = Build(host, runtime, out _);
+        List<string> events = new List<string>();
+        manager.NewTrackerConnected.AddListener(o => events.Add("new " + o.name));
+        manager.TrackerReconnected.AddListener(o => events.Add("reconnected " + o.name));
+        host.Run();
+        runtime.SetConnected(3, true);
+        runtime.SetConnected(3, false);
+
+        runtime.AddDevice(3, ETrackedDeviceClass.GenericTracker, false, Properties("LHR-B", "generic_tracker", "rev 1.0.0"));
+        runtime.SetConnected(3, true);
+        runtime.AddDevice(5, ETrackedDeviceClass.GenericTracker, false, Properties("LHR-A", "generic_tracker", "rev 1.0.0"));
+        runtime.SetConnected(5, true);
+        Assert.Equal(new[] { "new TrackerPrefab_LHR-A", "new TrackerPrefab_LHR-B", "reconnected TrackerPrefab_LHR-A" }, events);
+        Assert.Equal(2, TrackerManager.Count);
+    }
+
+    [Fact]
+    public void UnloadedManagerNoLongerHearsConnections()
+    {
+        using Host host = new Host();
+        CVRSystem runtime = new CVRSystem();
+        runtime.AddDevice(3, ETrackedDeviceClass.GenericTracker, false, Properties("LHR-5", "generic_tracker", "rev 2.1.0"));
+        Build(host, runtime, out _);
+        host.Run();
+
+        Engine.Unload();
+        runtime.SetConnected(3, true);
+        Assert.DoesNotContain("Tracker connected", host.Log);
     }
 
     [Theory]

@@ -7,10 +7,11 @@ using Xunit;
 public class UtilitiesTests
 {
     [Fact]
-    public void AnglesWrapAndDifferWithoutTakingTheShortWay()
+    public void AnglesWrapAndDifferTheShortWay()
     {
         Assert.Equal(2 * Mathf.PI - 1, Utilities.GetPositiveAngleRad(-1), 5);
-        Assert.Equal(6.1f, Utilities.GetAngleDiffRad(0.1f, 6.2f), 5);
+        Assert.Equal(2 * Mathf.PI - 6.1f, Utilities.GetAngleDiffRad(0.1f, 6.2f), 5);
+        Assert.Equal(1.5f, Utilities.GetAngleDiffRad(2, 0.5f), 5);
         Assert.Equal(new[] { 330f, 360f, 10f }, new[] { Utilities.GetPositiveAngle(-30), Utilities.GetPositiveAngle(-360), Utilities.GetPositiveAngle(370) });
         Assert.Equal(150, Utilities.Map(5, 0, 10, 100, 200));
         int[] values = new int[3];

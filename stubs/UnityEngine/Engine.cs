@@ -41,10 +41,15 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Unloads the scene: its objects get no more frames and are no longer found.
+        /// Unloads the scene: its woken components get OnDestroy, then its objects get no more frames
+        /// and are no longer found.
         /// </summary>
         public static void Unload()
         {
+            foreach (Component component in GameObject.Scene.ToArray().SelectMany(g => g.Components).Where(c => c.Awoken))
+            {
+                Send(component, "OnDestroy");
+            }
             GameObject.Scene.Clear();
         }
 

@@ -12,6 +12,8 @@ namespace Valve.VR
 
             public void Listen(UnityAction<T0, T1> action) => _listeners += action;
 
+            public void Remove(UnityAction<T0, T1> action) => _listeners -= action;
+
             public void Send(T0 arg0, T1 arg1) => _listeners?.Invoke(arg0, arg1);
         }
 

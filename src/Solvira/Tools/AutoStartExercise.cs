@@ -80,7 +80,8 @@ namespace Solvira.Tools
 
                     // Set before invoking, so the start and extra buttons fire only once.
                     _started = true;
-                    Button_startExerciceScene.onClick.Invoke();
+                    if (Button_startExerciceScene)
+                        Button_startExerciceScene.onClick.Invoke();
 
                     // Extra buttons that are unassigned or inactive in the hierarchy are skipped.
                     foreach (Button button in Buttons_additionnalCalls)

@@ -147,8 +147,9 @@ namespace Solvira.Device.Tracker
         public int trackersRequired;
 
         /// <summary>
-        /// Keyed by OpenVR device index. The values are structs, so any change must be written back
-        /// into the dictionary.
+        /// Keyed by OpenVR device index, or by a free key for a kept entry whose index another
+        /// tracker took. The values are structs, so any change must be written back into the
+        /// dictionary.
         /// </summary>
         private Dictionary<uint, TrackerInfo> _trackers = new Dictionary<uint, TrackerInfo>();
         /// <summary>
@@ -172,6 +173,11 @@ namespace Solvira.Device.Tracker
             // Registered in Awake, so connection events raised before Start already reach
             // OnDeviceConnected.
             SteamVR_Events.DeviceConnected.Listen(OnDeviceConnected);
+        }
+
+        private void OnDestroy()
+        {
+            SteamVR_Events.DeviceConnected.Remove(OnDeviceConnected);
         }
 
         private void Start()
@@ -452,6 +458,17 @@ namespace Solvira.Device.Tracker
                 //Since this function is called when SteamVR detect a new device, OpenVR index may have changed so need to be refreshed
                 t.TrackedObjectComponent.SetDeviceIndex(steamVRIndex);
                 t.Connected = true;
+                // Another tracker's kept entry may still hold this index: it moves to a key that no
+                // device uses, so that tracker still finds its object when it comes back.
+                if (_trackers.TryGetValue(openVRIndex, out TrackerInfo previous))
+                {
+                    uint freeKey = uint.MaxValue;
+                    while (_trackers.ContainsKey(freeKey))
+                        freeKey--;
+                    _trackers.Remove(openVRIndex);
+                    _trackers.Add(freeKey, previous);
+                    _serialNumberToIndex[previous.SerialNumber] = freeKey;
+                }
                 // Stored under the current index. On reconnect the old key was removed above, so a
                 // serial is never stored twice.
                 _trackers.Add(openVRIndex, t);
