@@ -39,7 +39,7 @@ namespace Solvira.Device.Tracker
             {
                 try
                 {
-                    var v = version.Split('.').ToList().Select(x => int.Parse(x)).ToList();
+                    var v = version.Split('.').Select(x => int.Parse(x)).ToList();
                     return new Version(v[0], v[1], v[2]);
                 }
                 catch (Exception)
@@ -354,7 +354,7 @@ namespace Solvira.Device.Tracker
             {
                 //Device connected
                 bool isTracker;
-                (isTracker, _) = IsTracker((uint)steamVRIndex);
+                (isTracker, _) = IsTracker(openVRIndex);
                 // Only devices that IsTracker accepts are registered.
                 if (isTracker == false)
                 {
@@ -397,7 +397,7 @@ namespace Solvira.Device.Tracker
                     t.Representation.SetActive(true);
 
                     //Removes the old entrys so that the entries can be reset with the new data obtained at a new index during runtime
-                    _trackers.Remove(_serialNumberToIndex[serialNumber]);
+                    _trackers.Remove(index);
                     _serialNumberToIndex.Remove(serialNumber);
 
                     connectionEvent = TrackerReconnected;
@@ -541,7 +541,7 @@ namespace Solvira.Device.Tracker
             try
             {
                 ETrackedPropertyError error = ETrackedPropertyError.TrackedProp_Success;
-                StringBuilder sb = new StringBuilder((int)64);
+                StringBuilder sb = new StringBuilder(64);
                 OpenVR.System.GetStringTrackedDeviceProperty(openVRIndex, ETrackedDeviceProperty.Prop_SerialNumber_String, sb, 64, ref error);
                 return ((error == ETrackedPropertyError.TrackedProp_Success) ? sb.ToString() : null, error);
             }
@@ -554,7 +554,7 @@ namespace Solvira.Device.Tracker
             try
             {
                 ETrackedPropertyError error = ETrackedPropertyError.TrackedProp_Success;
-                StringBuilder sb = new StringBuilder((int)64);
+                StringBuilder sb = new StringBuilder(64);
                 OpenVR.System.GetStringTrackedDeviceProperty(openVRIndex, property, sb, 64, ref error);
                 return ((error == ETrackedPropertyError.TrackedProp_Success) ? sb.ToString() : null, error);
             }
@@ -568,7 +568,7 @@ namespace Solvira.Device.Tracker
         private static (string, ETrackedPropertyError) GetRenderModelName(uint openVRIndex)
         {
             ETrackedPropertyError error = ETrackedPropertyError.TrackedProp_Success;
-            StringBuilder sb = new StringBuilder((int)64);
+            StringBuilder sb = new StringBuilder(64);
             OpenVR.System.GetStringTrackedDeviceProperty(openVRIndex, ETrackedDeviceProperty.Prop_RenderModelName_String, sb, 64, ref error);
             return ((error == ETrackedPropertyError.TrackedProp_Success) ? sb.ToString() : null, error);
         }
