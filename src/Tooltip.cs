@@ -16,12 +16,12 @@ public class Tooltip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 
     }
 
-    public void OnPointerEnter(PointerEventData dataName)
+    public void OnPointerEnter(PointerEventData eventData)
     {
         _tooltip.SetActive(true);
     }
 
-    public void OnPointerExit(PointerEventData dataName)
+    public void OnPointerExit(PointerEventData eventData)
     {
         _tooltip.SetActive(false);
     }

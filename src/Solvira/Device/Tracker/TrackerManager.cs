@@ -200,11 +200,11 @@ namespace Solvira.Device.Tracker
                 {
                     // An index at or past the connected count gets null and is treated as
                     // disconnected, so GetTrackerInfo never logs its range error here.
-                    var invertedTransform = tracker.index >= GetTrackersCount() ? null : GetTrackerInfo(tracker.index);
-                    if (invertedTransform != null && invertedTransform.Value.Connected)
+                    var trackerInfo = tracker.index >= GetTrackersCount() ? null : GetTrackerInfo(tracker.index);
+                    if (trackerInfo != null && trackerInfo.Value.Connected)
                     {
                         //Connected trackers are placed under the tracker's view, giving the object the illusion of staying still in the vitual realm
-                        tracker.transform.SetParent(invertedTransform.Value.Representation.transform);
+                        tracker.transform.SetParent(trackerInfo.Value.Representation.transform);
                         tracker.gameObject.SetActive(true);
                     }
                     else
@@ -440,18 +440,18 @@ namespace Solvira.Device.Tracker
                     // re-parented trackers use the flipped frame.
                     if (currentRevVersion >= new Version(2, 1, 0) || hardwareRevision == "ultimateTracker_rev1")
                     {
-                        var invertedTransform = new GameObject("invertedTrackerTransform_Pivot");
-                        invertedTransform.transform.SetParent(t.Representation.transform);
-                        invertedTransform.transform.localPosition = Vector3.zero;
-                        invertedTransform.transform.localEulerAngles = new Vector3(0, 0, 180);
-                        invertedTransform.transform.localScale = Vector3.one;
+                        var pivot = new GameObject("invertedTrackerTransform_Pivot");
+                        pivot.transform.SetParent(t.Representation.transform);
+                        pivot.transform.localPosition = Vector3.zero;
+                        pivot.transform.localEulerAngles = new Vector3(0, 0, 180);
+                        pivot.transform.localScale = Vector3.one;
 
-                        var invertedTransform2 = new GameObject("invertedTrackerTransform");
-                        invertedTransform2.transform.SetParent(invertedTransform.transform);
-                        invertedTransform2.transform.localPosition = Vector3.zero;
-                        invertedTransform2.transform.localRotation = Quaternion.identity;
-                        invertedTransform2.transform.localScale = Vector3.one;
-                        t.Representation = invertedTransform2;
+                        var invertedTransform = new GameObject("invertedTrackerTransform");
+                        invertedTransform.transform.SetParent(pivot.transform);
+                        invertedTransform.transform.localPosition = Vector3.zero;
+                        invertedTransform.transform.localRotation = Quaternion.identity;
+                        invertedTransform.transform.localScale = Vector3.one;
+                        t.Representation = invertedTransform;
                     }
                 }
 
