@@ -36,11 +36,7 @@ namespace LIV.SDK.Unity {
         /// The translation is read from the last column.
         /// </summary>
         public static Vector3 GetPosition(this Matrix4x4 matrix) {
-            float x = matrix.m03;
-            float y = matrix.m13;
-            float z = matrix.m23;
-
-            return new Vector3(x, y, z);
+            return new Vector3(matrix.m03, matrix.m13, matrix.m23);
         }
     }
 }
