@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 2 to 6 read the process command line: the example is launched with flags and its log read.
+/// The auto-start scripts read the process command line: the example is launched with flags and its log read.
 /// </summary>
 public class LaunchTests
 {
